@@ -23,11 +23,19 @@ namespace Beldevo.Year_2019_Rep.Tests
         }
 
         [Fact]
-        public void ShippedModulesConfigHasTheYear()
+        public void ShippedModulesConfigListsTheCodePickers()
         {
             string xml = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "config", "2019", "modules.config"));
             List<ModelYearModule> modules = XmlSerializerHelper.XmlToObject<List<ModelYearModule>>(xml, null);
-            Assert.Equal(2019, Assert.Single(modules).Year);
+            ModelYearModule year = Assert.Single(modules);
+            Assert.Equal(2019, year.Year);
+            foreach (string[] picker in new[] { new[] { "dqdmsingle", "DQDMSingle" }, new[] { "xxdmsingle", "XXDMSingle" } })
+            {
+                ModelYearModuleDirect module = year.ModuleDirect.Find(m => m.Name == picker[0]);
+                Assert.Equal("Beldevo.Year_2019_Rep.View.dmgl." + picker[1], module.ClassPath);
+                Assert.Equal("Beldevo.Year_2019_Rep.View.dll", module.ExternalAssembly);
+                Assert.Contains(module.ExternalAssembly, year.ExternalAssemblies);
+            }
         }
     }
 }
