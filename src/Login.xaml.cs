@@ -67,6 +67,7 @@ namespace Beldevo.Year_2019_Rep.General
             this.Loaded += Login_Loaded;
 
             viewModel.OnAccountAddHandler += viewModel_OnAccountAddHandler;
+            addAccount.Click += (sender, e) => viewModel_OnAccountAddHandler();
         }
         #endregion
 
@@ -281,6 +282,7 @@ namespace Beldevo.Year_2019_Rep.General
                             System.Windows.MessageBox.Show(e.Message, "无法切换");
                             return;
                         }
+                        LoadAccount();
                     }
                     break;
             }

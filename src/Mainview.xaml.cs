@@ -190,6 +190,7 @@ namespace Beldevo.Year_2019_Rep.General
                             CurrentMdiChild.Height = mdiContainer.ChildContainerHeight;
                         }
                         this.CurrentMdiChild.Closed += new RoutedEventHandler(mdic_Closed);
+                        this.CurrentMdiChild.Loaded += new RoutedEventHandler(child_Loaded);
                         (module as MdiChild).IsModal = true;
                         mdiContainer.Children.Add(module as MdiChild);
                         menu.IsEnabled = false;
