@@ -55,19 +55,16 @@ namespace Beldevo.Year_2019_Rep.General
         }
 
         /// <summary>
-        /// 数据库设置：修改并保存连接字符串后重新加载账套，可能由后台线程触发
+        /// 数据库设置：修改并保存连接字符串后重新加载账套
         /// </summary>
         private static void login_OnDBTypeChangeHandler(object sender)
         {
-            mainWindow.Dispatcher.Invoke(() =>
-            {
-                TextBox connection = new TextBox() { Text = SqlHelper.ConnectionString, Width = 480, Margin = new Thickness(10) };
-                Window win = PopupHelper.PopDialog(mainWindow, connection, double.NaN, double.NaN);
-                win.Title = "数据库设置";
-                win.ShowDialog();
-                SqlHelper.SaveConnectionString(connection.Text);
-                ((Login)sender).LoadAccount();
-            });
+            TextBox connection = new TextBox() { Text = SqlHelper.ConnectionString, Width = 480, Margin = new Thickness(10) };
+            Window win = PopupHelper.PopDialog(mainWindow, connection, double.NaN, double.NaN);
+            win.Title = "数据库设置";
+            win.ShowDialog();
+            SqlHelper.SaveConnectionString(connection.Text);
+            ((Login)sender).LoadAccount();
         }
 
         /// <summary>

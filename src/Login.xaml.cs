@@ -100,20 +100,29 @@ namespace Beldevo.Year_2019_Rep.General
                            IDALController controller = DALResolver.Instance.Resolve<IDALController>();
                            if (!controller.DatabaseExists(SqlHelper.DBCodeName))//数据库不存在
                            {
-                               OnDBTypeChangeHandler(this);
+                               base.Dispatcher.Invoke((System.Windows.Forms.MethodInvoker)delegate
+                               {
+                                   if (OnDBTypeChangeHandler != null) OnDBTypeChangeHandler(this);
+                               });
                            }
                        }
-                       catch (Exception)
+                       catch (Exception ex)
                        {
+                           log.Error(ex);
                            base.Dispatcher.Invoke((System.Windows.Forms.MethodInvoker)delegate
                            {
-                               OnDBConnectFailded(); //加载数据库连接或配置文件初始化失败
+                               if (OnDBConnectFailded != null) OnDBConnectFailded(); //加载数据库连接或配置文件初始化失败
                            });
                            return;
                        }
                    };
             backgroundworder.RunWorkerCompleted += (sender, e) =>
                    {
+                       if (e.Error != null)
+                       {
+                           log.Error(e.Error);
+                           System.Windows.MessageBox.Show(e.Error.Message, "提示", MessageBoxButton.OK, MessageBoxImage.Error);
+                       }
                        if (this.NetworkReport && FTPConfig.Netlogined == false)
                        {
                            GridNetLogin.Visibility = Visibility.Visible;
@@ -217,6 +226,8 @@ namespace Beldevo.Year_2019_Rep.General
                 SecureStringHelper.ResetStringMemory(old);
                 if (!retb)
                 {
+                    _singleLock.ReleaseMutex();
+                    _singleLock.Dispose();
                     System.Windows.MessageBox.Show("密码不正确，请重新输入！", "提示", MessageBoxButton.OK, MessageBoxImage.Information);
                     return;
                 }
@@ -314,8 +325,8 @@ namespace Beldevo.Year_2019_Rep.General
         private bool ValidateSucces(string name, string passord)
         {
             string Url = string.Format("{2}?itname=login&loginname={0}&pwd={1}",
-                 name,
-                 passord, CommentConfig.NetworkUrl);
+                 Uri.EscapeDataString(name),
+                 Uri.EscapeDataString(passord), CommentConfig.NetworkUrl);
             log.Debug(string.Format("{1}?itname=login&loginname={0}&pwd=***", name, CommentConfig.NetworkUrl));
             string response = null;
             if (this.Request(Url, ref response))
@@ -432,12 +443,16 @@ namespace Beldevo.Year_2019_Rep.General
                     {
                         erroMsg = "公式生成成功！";
                     }
+                    else
+                    {
+                        log.Error(erroMsg);
+                    }
                 }
                 catch (Exception ex)
                 {
                     erroMsg = string.Format("生成失败：{0}", ex.Message);
                     log.Debug(erroMsg);
-                    throw ex;
+                    throw;
                 }
             }
         }

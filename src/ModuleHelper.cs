@@ -53,9 +53,7 @@ namespace Beldevo.Year_2019_Rep.General
         /// <returns></returns>
         private ModelYearModule LoadYearModules(int year)
         {
-            // The file path comes from UserContext's current year, not the year argument, while
-            // the entry picked is the one matching the argument.
-            modulePath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, string.Format(@"config/{0}/modules.config", UserContext.Instance.CurrentYear));
+            modulePath = System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, string.Format(@"config/{0}/modules.config", year));
             if (!File.Exists(modulePath))
             {
                 throw new FileNotFoundException("文件不存在:" + modulePath);
