@@ -51,7 +51,7 @@ namespace Beldevo.Year_2019_Rep.General
         {
             this.MenuCommand = new GalaSoft.MvvmLight.Command.RelayCommand<string>(MenuCommandExecute);
             this.ShowAccountMessage();
-            MenuHelper.InitMenus(this.menu, (int)UserContext.Instance.Account.Type, this.MenuCommand, null,UserContext.Instance.Account.DQDM);
+            MenuHelper.InitMenus(this.menu, UserContext.Instance.Account.Type, this.MenuCommand, null,UserContext.Instance.Account.DQDM);
         }
         private void mainViewUnloaded(object sender, RoutedEventArgs args)
         {
