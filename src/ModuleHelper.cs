@@ -73,7 +73,7 @@ namespace Beldevo.Year_2019_Rep.General
         {
             Dictionary<string, Assembly> tmpAssemblies = new Dictionary<string, Assembly>();   //保持动态加载的 dll 列表
             string path = string.Empty;
-            bool noneExistFile = true;
+            bool allFilesExist = true;
             for (int i = 0; i < _yearModule.ExternalAssemblies.Count; i++)
             {
                 path = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, _yearModule.ExternalAssemblies[i]);
@@ -84,13 +84,13 @@ namespace Beldevo.Year_2019_Rep.General
                 }
                 else
                 {
-                    noneExistFile = false;
+                    allFilesExist = false;
                     // A missing library throws here, so the null return below is never reached and
                     // the caller gets the exception.
                     throw new FileLoadException("找不到组件"+path);
                 }
             }
-            if (!noneExistFile)
+            if (!allFilesExist)
             {
                 return null;
             }
