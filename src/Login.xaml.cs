@@ -219,12 +219,12 @@ namespace Beldevo.Year_2019_Rep.General
             //检测账套密码
             if (CommentConfig.IsAddPasswordToAccount && account.Password != null && isCreatedNewAccount == false)
             {
-                string type = SecureStringHelper.SecureStringToString(PasswordCtrl.SecurePassWord);
+                string typed = SecureStringHelper.SecureStringToString(PasswordCtrl.SecurePassWord);
                 string old = SecureStringHelper.SecureStringToString(account.Password);
-                bool retb = (type == old);
-                SecureStringHelper.ResetStringMemory(type);
+                bool matches = (typed == old);
+                SecureStringHelper.ResetStringMemory(typed);
                 SecureStringHelper.ResetStringMemory(old);
-                if (!retb)
+                if (!matches)
                 {
                     _singleLock.ReleaseMutex();
                     _singleLock.Dispose();
